@@ -67,24 +67,27 @@ public static class Host
     }
 
     /// <summary>Runs frames until the movement controls show again, or 5 s of game time since the
-    /// last scene load; prints each scene that loads, else the screen at the end.</summary>
+    /// last scene load. Prints the last screen of a scene that is left and each scene that loads, else
+    /// the screen at the end.</summary>
     static void Settle(string scene)
     {
-        bool printed = false;
+        string printed = null, last = null;
         float since = Time.time;
         do
         {
             Engine.Frame();
             if (Engine.sceneName != scene)
             {
+                if (last != null && last != printed)
+                    print(last);
                 scene = Engine.sceneName;
                 since = Time.time;
-                print(Show());
-                printed = true;
+                print(printed = Show());
             }
+            last = Show();
         } while (Time.time - since < 5f && !(Time.time - since >= 0.3f && Ready()));
-        if (!printed)
-            print(Show());
+        if (last != printed)
+            print(last);
     }
 
     static bool Ready() => Scenes.movementControl != null && Scenes.movementControl.activeInHierarchy

@@ -10,7 +10,8 @@ public class BoardGeneratorScript : MonoBehaviour {
 	public int boardHeight = 22;
 	public int boardWidth = 22;
 	public int houseAmount = 2;
-	public int minHouseSize = 3;
+	// 5 is the least side that leaves a wall cell between the corners for MakeDoor.
+	public int minHouseSize = 5;
 	public int maxHouseSize = 12;
 	public int maxWayOuts = 3;
 	public int sakuras = 7;
