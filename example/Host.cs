@@ -19,7 +19,7 @@ public static class Host
         Screen.height = 1920;
         Engine.sceneBuilder = Scenes.Build;
         Engine.Load(scene);
-        Settle(null);
+        Settle(scene, true);
     }
 
     /// <summary>One on-screen button; a button that is not on screen does nothing.</summary>
@@ -63,30 +63,35 @@ public static class Host
                 print("(no such button on screen)");
                 break;
         }
-        Settle(Engine.sceneName);
+        Settle(Engine.sceneName, false);
     }
 
     /// <summary>Runs frames until the movement controls show again, or 5 s of game time since the
-    /// last scene load. Prints the last screen of a scene that is left and each scene that loads, else
-    /// the screen at the end.</summary>
-    static void Settle(string scene)
+    /// last scene load. Prints the last screen of a scene that is left, each scene that loads once it
+    /// has started, else the screen at the end.</summary>
+    static void Settle(string scene, bool loaded)
     {
         string printed = null, last = null;
         float since = Time.time;
         do
         {
             Engine.Frame();
-            if (Engine.sceneName != scene)
+            string now = Engine.sceneName;
+            if (loaded)
+                print(printed = now == scene ? Show() : "== " + scene + " ==\n");
+            loaded = now != scene;
+            if (loaded)
             {
                 if (last != null && last != printed)
                     print(last);
-                scene = Engine.sceneName;
+                scene = now;
                 since = Time.time;
-                print(printed = Show());
+                last = null;
             }
-            last = Show();
-        } while (Time.time - since < 5f && !(Time.time - since >= 0.3f && Ready()));
-        if (last != printed)
+            else
+                last = Show();
+        } while (loaded || (Time.time - since < 5f && !(Time.time - since >= 0.3f && Ready())));
+        if (last != null && last != printed)
             print(last);
     }
 

@@ -9,16 +9,12 @@ namespace ChartboostSDK
 {
     public class CBLocation
     {
-        public static readonly CBLocation Startup = new CBLocation("Startup");
-        public static readonly CBLocation GameOver = new CBLocation("Game Over");
-        readonly string name;
+        public static readonly CBLocation Startup = new CBLocation();
+        public static readonly CBLocation GameOver = new CBLocation();
 
-        CBLocation(string name)
+        CBLocation()
         {
-            this.name = name;
         }
-
-        public override string ToString() => name;
     }
 
     public enum CBImpressionError

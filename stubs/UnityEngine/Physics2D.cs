@@ -35,7 +35,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Transform transform;
-        public Collider2D collider;
         public float fraction;
     }
 
@@ -61,7 +60,7 @@ namespace UnityEngine
                 if (Slab(start.x, d.x, centre.x - box.size.x / 2, centre.x + box.size.x / 2, ref enter, ref exit)
                     && Slab(start.y, d.y, centre.y - box.size.y / 2, centre.y + box.size.y / 2, ref enter, ref exit)
                     && enter < exit - 1e-6f && exit > 0 && enter < 1 && Math.Max(enter, 0) < hit.fraction)
-                    hit = new RaycastHit2D { transform = box.transform, collider = box, fraction = Math.Max(enter, 0) };
+                    hit = new RaycastHit2D { transform = box.transform, fraction = Math.Max(enter, 0) };
             }
             if (hit.transform == null)
                 hit.fraction = 0;
