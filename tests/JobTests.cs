@@ -43,6 +43,7 @@ public class JobTests
     {
         Bare("Game1");
         Object.Instantiate(Scenes.board.wall[0], new Vector3(1, 1, 0), Quaternion.identity);
+        Frames(0.5f);
         Host.Do("drag -100 -100");
         Scenes.hero.MoveY(1);
         Assert.False(GameManagerScript.playersTurn);
