@@ -10,8 +10,7 @@ public class BoardGeneratorScript : MonoBehaviour {
 	public int boardHeight = 22;
 	public int boardWidth = 22;
 	public int houseAmount = 2;
-	// 5 is the least side that leaves a wall cell between the corners for MakeDoor.
-	public int minHouseSize = 5;
+	public int minHouseSize = 3;
 	public int maxHouseSize = 12;
 	public int maxWayOuts = 3;
 	public int sakuras = 7;
@@ -193,6 +192,17 @@ public class BoardGeneratorScript : MonoBehaviour {
 			walkable.Remove(randomCell);
 		}
 		
+		for (int i = 0; i < tables; i++) {
+			Vector2 randomCell;
+			
+			do {
+				randomCell = walkable[Random.Range(0, walkable.Count)];
+			} while(!IsPlacebael(randomCell));
+			
+			boardMap[(int)randomCell.x, (int)randomCell.y] = "t";
+			walkable.Remove(randomCell);
+		}
+		
 		for (int i = 0; i < stones; i++) {
 			Vector2 randomCell;
 			
@@ -245,6 +255,11 @@ public class BoardGeneratorScript : MonoBehaviour {
 	}
 	
 	void MakeDoor(Home myHome) {
+		// A house of side 3 or 4 has only corner wall cells, so it gets no door.
+		if (myHome.wall.Count == 0) {
+			return;
+		}
+
 		// The bound is drawn again on every pass, so the number of doors varies, and the same wall
 		// cell can be picked twice.
 		for (int i = 0; i < Random.Range(1, maxWayOuts); i++) {

@@ -55,7 +55,7 @@ public class GameManagerScript : MonoBehaviour {
 		// Update starts the enemy turn only once, because MoveEnemies sets isEnemyMoving before
 		// its first yield.
 		if (!playersTurn && !isEnemyMoving && !isDead) {
-			StartCoroutine(MoveEnemies());
+			StartCoroutine("MoveEnemies");
 		}
 	}
 	
@@ -143,7 +143,7 @@ public class GameManagerScript : MonoBehaviour {
 			return;
 		
 		instance.movementControl.SetActive(false);
-		instance.StartCoroutine(instance.BodyRoutine(pos));
+		instance.StartCoroutine("BodyRoutine", pos);
 	}
 	
 	IEnumerator BodyRoutine(Vector2 pos) {
@@ -180,8 +180,6 @@ public class GameManagerScript : MonoBehaviour {
 		GameManagerScript.isDead = true;
 		Camera.main.GetComponent<Grayscale>().enabled = true;
 		AudioManagerScript.SlowDown();
-		// Stopping by name only affects coroutines started by that name, and these are started
-		// from an IEnumerator.
 		instance.StopCoroutine("MoveEnemies");
 		instance.StopCoroutine("BodyRoutine");
 		instance.movementControl.SetActive(false);

@@ -18,7 +18,7 @@ public static class Play
     public static void Bare(string scene, int samurai = 0, Action<List<GameObject>> setup = null) => Open(scene, 1, roots =>
     {
         BoardGeneratorScript board = Find<BoardGeneratorScript>(roots);
-        board.houseAmount = board.sakuras = board.stones = 0;
+        board.houseAmount = board.sakuras = board.tables = board.stones = 0;
         Find<GameManagerScript>(roots).countEnemiesOnStart = samurai;
         setup?.Invoke(roots);
     });

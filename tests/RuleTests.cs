@@ -57,6 +57,10 @@ public class RuleTests
                     Assert.True(cell == "f" && walkable);
             }
         Assert.InRange(doors, 1, board.maxWayOuts - 1);
+        Call(board, "PutHouseInPlace", 12, 16, 12, 16);
+        for (int x = 13; x < 15; x++)
+            for (int y = 13; y < 15; y++)
+                Assert.Equal("w", board.boardMap[x, y]);
     }
 
     [Fact]
