@@ -7,21 +7,21 @@ using UnityEngine;
 public class ShowEdgeColliderScript : MonoBehaviour {
 	EdgeCollider2D thisCollider;
 	Vector2[] points;
-	Vector3 _t;
+	Vector3 origin;
 	
 	void Start() {
 		thisCollider = GetComponent("EdgeCollider2D") as EdgeCollider2D;
 		points = thisCollider.points;
-		_t = thisCollider.transform.position;
+		origin = thisCollider.transform.position;
 	}
 	
 	void OnDrawGizmos() {
 		Gizmos.color = Color.blue;
 		
-		// Draws one segment between each pair of neighbouring points, so with n points there are n
-		// - 1 lines.
+		// Draws one segment between each pair of neighbouring points, so with n points there are
+		// n - 1 lines.
 		for (int i = 0; i < points.Length - 1; i++) {
-			Gizmos.DrawLine(new Vector3(points[i].x + _t.x, points[i].y + _t.y), new Vector3(points[i + 1].x + _t.x, points[i + 1].y + _t.y));
+			Gizmos.DrawLine(new Vector3(points[i].x + origin.x, points[i].y + origin.y), new Vector3(points[i + 1].x + origin.x, points[i + 1].y + origin.y));
 		}
 	}
 }
