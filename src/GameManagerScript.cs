@@ -88,7 +88,7 @@ public class GameManagerScript : MonoBehaviour {
 	
 	/// <summary>
 	/// Called by the board generator once the map is built. Spawned enemies and the shogun
-	/// presumably add themselves through AddEnemy.
+	/// add themselves through AddEnemy.
 	/// </summary>
 	public static void Begin() {
 		for (int i = 0; i < instance.countEnemiesOnStart; i++) {
@@ -167,7 +167,7 @@ public class GameManagerScript : MonoBehaviour {
 	
 	public static void ShogunDead() {
 		// Picks the exit hole from the walkable list; z -1 draws it in front of the tiles.
-		Vector3 pos = (Vector3)boardGenerator.walkable[Random.Range(0, boardGenerator.walkable.Count)];
+		Vector3 pos = boardGenerator.walkable[Random.Range(0, boardGenerator.walkable.Count)];
 		pos.z = -1f;
 		Instantiate(instance.hole, pos, Quaternion.identity);
 	}
