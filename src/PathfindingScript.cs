@@ -227,9 +227,7 @@ public class PathfindingScript : MonoBehaviour {
         {
             for (int x = 0; x < boardGenerator.boardHeight; x++)
             {
-                var t = boardMap[x, y];
-
-                s += t.ToString() + " ";
+                s += boardMap[x, y].ToString() + " ";
             }
             s += "\n"; 
         }
