@@ -101,7 +101,7 @@ public class BoardGeneratorScript : MonoBehaviour {
 	
 	void CreateTile(GameObject obj, int x, int y) {
 		int[] rotationZ = new int[] {0, 90, 180, 270};
-		Vector3 rand = new Vector3(0, 0, rotationZ[Random.Range(0, 4)]);
+		Vector3 rand = new Vector3(0, 0, rotationZ[Random.Range(0, rotationZ.Length)]);
 		GameObject tile = Instantiate(obj, new Vector3(x, y, 0), Quaternion.Euler(rand)) as GameObject;
 		tile.transform.parent = board;
 	}
