@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The rules that play rests on.</summary>
 public class RuleTests
 {
     static object Call(object target, string method, params object[] args) =>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 12: the screen helpers that no scene uses, on an 800x600 screen with a camera of size 5.</summary>
+/// <summary>The screen helpers that no scene uses, on an 800x600 screen with a camera of size 5.</summary>
 public class ScreenHelperTests
 {
     public ScreenHelperTests()

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>One test for each job of the plan, played through the host's scenes and buttons.</summary>
-public class JobTests
+/// <summary>The game as a player meets it, played through the host's scenes and buttons.</summary>
+public class GameplayTests
 {
     [Fact]
     public void StartUpWaitsThenGoesToTheTutorialUntilAMissionWasPlayed()
